@@ -134,7 +134,7 @@ namespace sytavel.Reporting
         /// <exception cref="ProcessException">For any error</exception>
         public void Execute()
         {
-            HandleAsync<Object>(CLASS, "execute", GetReference());
+            Handle<Object>(CLASS, "execute", GetReference());
         }
 
         /// <value>The page count of the report.</value>
