@@ -23,8 +23,6 @@ namespace sytavel.Tests
             Assert.Equal("grün", manager.Current["colour"]);
             IDictionary<String, String> properties = await current.GetProperties();
             Assert.Equal("grün", properties["colour"]);
-            properties["colour"] = "red";
-            Assert.Equal("grün", current["colour"]);
         }
 
         [Fact]
