@@ -81,11 +81,7 @@ namespace sytavel.ProcessBridge.Json
                 do
                 {
                     String key = ReadString();
-                    if (Next() != ':')
-                    {
-                        throw Unexpected();
-                    }
-                    Read();
+                    Expect(":");
                     FieldInfo field = json?.wrapper.FindField(key);
                     if (map != null)
                     {
@@ -157,11 +153,7 @@ namespace sytavel.ProcessBridge.Json
 
         private String ReadString()
         {
-            if (Next() != '"')
-            {
-                throw Unexpected();
-            }
-            Read();
+            Expect("\"");
             StringBuilder text = new StringBuilder();
             for (char c = Read(); c != '"'; c = Read())
             {
@@ -202,8 +194,12 @@ namespace sytavel.ProcessBridge.Json
             return long.Parse(number, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
         }
 
+        /// <summary>
+        /// Reads the word after any white space.
+        /// </summary>
         private void Expect(String word)
         {
+            Next();
             foreach (char c in word)
             {
                 if (reader.Peek() != c)
