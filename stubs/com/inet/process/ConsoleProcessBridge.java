@@ -186,7 +186,7 @@ public class ConsoleProcessBridge {
                 } else {
                     do {
                         String key = (String)value();
-                        more(':');
+                        expect(':');
                         map.put(key, value());
                     } while (more('}'));
                 }
@@ -236,12 +236,19 @@ public class ConsoleProcessBridge {
 
         /** @return true after a comma, false after the given end character */
         private boolean more(char end) {
-            char c = next();
-            pos++;
-            if (c != ',' && c != end) {
-                throw new IllegalArgumentException("Unexpected '" + c + "' at " + pos + " in " + text);
+            if (next() == ',') {
+                pos++;
+                return true;
             }
-            return c == ',';
+            expect(end);
+            return false;
+        }
+
+        private void expect(char c) {
+            if (next() != c) {
+                throw new IllegalArgumentException("Expected '" + c + "' at " + pos + " in " + text);
+            }
+            pos++;
         }
 
         private char next() {
