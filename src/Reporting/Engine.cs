@@ -330,7 +330,7 @@ namespace sytavel.Reporting
 
             // The remote side takes signed bytes, so values 128..255 come out negative with the
             // same bits.
-            sbyte[] buffer = Array.ConvertAll(output.ToArray(), new Converter<byte, sbyte>((byte b) => (sbyte)b)); // is faster as default cast (Array.Copy no copy)
+            sbyte[] buffer = Array.ConvertAll(output.ToArray(), b => (sbyte)b); // is faster as default cast (Array.Copy no copy)
             // The row count travels with the column names so the receiver knows how many cells to
             // read.
             Handle<Object>(API_HELPER, "setData", GetReference(), columns, data.Length, buffer);
